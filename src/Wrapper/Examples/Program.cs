@@ -14,10 +14,13 @@ namespace CSharp_DHHalLib_Wrapper_App
             Console.WriteLine("---------------------------------------");
 
             Console.WriteLine("\nPlease write UART data to device");
+            UARTTest.Testcode();
 
             Console.WriteLine("\nPlease push button 1 for interrupt");
+            GPIOTest1.Testcode();
 
             Console.WriteLine("\nPlease write CAN data to device");
+            CANTest.Testcode();
 
             Console.WriteLine("\nPlease wait for I2C Read/Write Test");
             I2CTest.Testcode();
