@@ -115,7 +115,7 @@ int GPIOClearInterrupt(int eGpio)
     return TRUE;
 }
 
-/* Points at register cI2CReg of device cDevId, or NULL for an undefined bus, frequency or address. */
+/* Points at the 256 registers of device cDevId, or NULL for an undefined bus, frequency or address. */
 static uint8_t *i2c_device(int eI2CPort, int eI2CFreq, uint8_t cDevId)
 {
     if (eI2CPort < 0 || eI2CPort >= I2C_BUSES || eI2CFreq < 0 || eI2CFreq > 5 || cDevId > 127)
@@ -354,7 +354,7 @@ int WritePhysicalAddress(int iPhyAddr, uint8_t cRegSize, int iValue, uint8_t bRe
         board.phys_used++;
     board.phys[i].addr = iPhyAddr;
     board.phys[i].value = (uint32_t)iValue & reg_mask(cRegSize);
-    return ReadPhysicalAddress(iPhyAddr, cRegSize);
+    return (int)board.phys[i].value;
 }
 
 int SetBacklightLevel(int iLevel)
