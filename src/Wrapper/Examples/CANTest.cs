@@ -77,10 +77,12 @@ namespace CSharp_DHHalLib_Wrapper_App
                                 ByteValue, 8, ref iResult);
 
             // Read CAN Message
-            DHHalLib.CANRead(DHCOM_CANEnum.DHCOM_CAN1,
-                                ByteValue, 8, ref iResult);
-            sParameters = BitConverter.ToString(ByteValue, 0, 8);
-            Console.WriteLine("CAN Return Data: {0}", sParameters);
+            if (DHHalLib.CANRead(DHCOM_CANEnum.DHCOM_CAN1,
+                                ByteValue, 8, ref iResult))
+            {
+                sParameters = BitConverter.ToString(ByteValue, 0, 8);
+                Console.WriteLine("CAN Return Data: {0}", sParameters);
+            }
             Console.WriteLine("CAN Result Code: {0}", iResult);
 
             // Close CAN

@@ -37,6 +37,7 @@ namespace CSharp_DHHalLib_Wrapper_App
             else
             {
 
+                arEvent.SafeWaitHandle.Close();
                 arEvent.Handle = openEvent;
 
                 WaitHandle[] waitHandles = { arEvent };
@@ -76,6 +77,7 @@ namespace CSharp_DHHalLib_Wrapper_App
                 DHHalLib.GPIOSetPin(DHCOM_GPIOEnum.DHCOM_GPIO_E, true);
 
                 DHHalLib.GPIOClearInterrupt(DHCOM_GPIOEnum.DHCOM_GPIO_A);
+                arEvent.Close();
             }
         }
 
@@ -99,7 +101,7 @@ namespace CSharp_DHHalLib_Wrapper_App
             InterruptThreadObj.Start();
 
             Console.WriteLine("Press Enter to stop Test");
-            while (Console.ReadLine() != "")
+            while (!String.IsNullOrEmpty(Console.ReadLine()))
             {
             }
             Console.WriteLine("GPIO Interrupt Test stopped!"); 

@@ -36,10 +36,9 @@ namespace CSharp_DHHalLib_Wrapper_App
                 {
                     _serialPort.WriteLine("Teststring!"); //send your command, e.g. IDN for instrument.  
 
-                    _serialPort.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
-                    _serialPort.Read(ByteValue, 0, 25);
+                    int iCount = _serialPort.Read(ByteValue, 0, 25);
 
-                    string temp = System.Text.Encoding.UTF8.GetString(ByteValue, 0, ByteValue.Length);
+                    string temp = System.Text.Encoding.UTF8.GetString(ByteValue, 0, iCount);
                     Console.WriteLine("UART Return Data: {0}", temp);
 
                 }
@@ -48,6 +47,10 @@ namespace CSharp_DHHalLib_Wrapper_App
             {
                 Console.WriteLine("Fehler beim Senden/Empfangen von UART Daten!");
                 // Error
+            }
+            finally
+            {
+                _serialPort.Close();
             }
         }
 
