@@ -8,7 +8,7 @@ namespace CSharp_DHHalLib_Wrapper_App
         public static void Testcode()
         {
             // C# CAN Code Example
-            CAN_OurCode();
+            CAN_WriteRead();
         }
 
         private static void DataReceivedHandler(
@@ -17,7 +17,7 @@ namespace CSharp_DHHalLib_Wrapper_App
             Console.WriteLine("Data Received:" );
         }
 
-        private static void CAN_OurCode()
+        private static void CAN_WriteRead()
         {
             // Sample data
             Byte[] ByteValue = new Byte[8];

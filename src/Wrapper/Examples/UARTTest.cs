@@ -9,10 +9,10 @@ namespace CSharp_DHHalLib_Wrapper_App
         {
             // UART Example Test Code 
 
-            UART_YourCode();
+            UART_WriteRead();
         }
 
-        private static void UART_YourCode()
+        private static void UART_WriteRead()
         {
             Byte[] ByteValue = new Byte[100];
 
