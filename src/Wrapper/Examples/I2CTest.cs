@@ -18,9 +18,9 @@ namespace CSharp_DHHalLib_Wrapper_App
         {
             Byte[] ByteValueRd = new Byte[1];
 
-            const byte cDevice = (byte)0x50;
-            const byte cRegister = (byte)0x10;
-            const byte cValue1 = (byte)0x10;
+            const byte cDevice = 0x50;
+            const byte cRegister = 0x10;
+            const byte cValue1 = 0x10;
             
             Console.WriteLine(
                     "I2C Write REG: " + cDevice +
