@@ -61,8 +61,8 @@ namespace CSharp_DHHalLib_Wrapper_App
             IN[2] = 3;
             IN[3] = 4;
             //Define Device and Adress of 1st Register//
-            Byte N = 80; //80 = 50H
-            Byte A = 16; //16 = 10H
+            Byte Device = 80; //80 = 50H
+            Byte Register = 16; //16 = 10H
             Byte No_Of_Bytes = 4;
 
             //Define Array for returning of Read Values//
@@ -70,7 +70,7 @@ namespace CSharp_DHHalLib_Wrapper_App
 
             //Loop to Print Each Byte to Transmit//
             int i = 0;
-            Console.WriteLine("I2C Write REG: " + N + " ADDR: " + A);
+            Console.WriteLine("I2C Write REG: " + Device + " ADDR: " + Register);
             foreach (Byte data in IN)
             {
                 Console.WriteLine(" VAL " + i + ": " + IN[i]);
@@ -80,15 +80,15 @@ namespace CSharp_DHHalLib_Wrapper_App
             DHHalLib.I2CWriteMultipleBytes(
                 DHCOM_I2CEnum.DHCOM_I2C0, 
                 DHCOM_I2CFREQMode.I2C_400K,
-                N, A,
+                Device, Register,
                 No_Of_Bytes, IN);
 
             DHHalLib.I2CReadMultipleBytes(
                 DHCOM_I2CEnum.DHCOM_I2C0, 
                 DHCOM_I2CFREQMode.I2C_400K,
-                N, A, No_Of_Bytes, BytesOrDataRead);
+                Device, Register, No_Of_Bytes, BytesOrDataRead);
 
-            Console.WriteLine("I2C Read REG: " + N + " ADDR: " + A);
+            Console.WriteLine("I2C Read REG: " + Device + " ADDR: " + Register);
 
             //Loop to Print Each Byte that was Read//
             i = 0;
