@@ -22,7 +22,7 @@ namespace CSharp_DHHalLib_Wrapper_App
             // Sample data
             Byte[] ByteValue = new Byte[8];
 
-            string sParameters;
+            string sData;
 
             // encode a string 
             ByteValue = System.Text.Encoding.ASCII.GetBytes("01234567");
@@ -80,8 +80,8 @@ namespace CSharp_DHHalLib_Wrapper_App
             if (DHHalLib.CANRead(DHCOM_CANEnum.DHCOM_CAN1,
                                 ByteValue, 8, ref iResult))
             {
-                sParameters = BitConverter.ToString(ByteValue, 0, 8);
-                Console.WriteLine("CAN Return Data: {0}", sParameters);
+                sData = BitConverter.ToString(ByteValue, 0, 8);
+                Console.WriteLine("CAN Return Data: {0}", sData);
             }
             Console.WriteLine("CAN Result Code: {0}", iResult);
 
